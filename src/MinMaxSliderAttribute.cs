@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Bounds for a two-handle slider; min is expected below max.
+/// </summary>
+public class MinMaxSliderAttribute : PropertyAttribute {
+	public readonly float max;
+	public readonly float min;
+
+	public MinMaxSliderAttribute(float min_, float max_) {
+		min = min_;
+		max = max_;
+	}
+}
