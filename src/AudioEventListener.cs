@@ -212,6 +212,8 @@ public class AudioEventListener : MonoBehaviour
         source.clip = _audio_clips[clip_index_];
         // Start the source
         source.PlayDelayed(delay);
+        if (isSpatial)
+            _SetupSpatial(source, event_);
 
         if (loop && event_.toggle == AudioEventToggle.On)
         {
@@ -317,8 +319,10 @@ public class AudioEventListener : MonoBehaviour
     // Add an AudioSourceSpatial to the chosen source to manage range and panning
     void _SetupSpatial(AudioSource source_, AudioEvent event_)
     {
-        // Adds a component every call, so a reused source gathers one AudioSourceSpatial per use.
-        AudioSourceSpatial spatial = source_.gameObject.AddComponent<AudioSourceSpatial>();
+        // A source keeps one AudioSourceSpatial, added on its first use and retargeted on reuse.
+        AudioSourceSpatial spatial = source_.GetComponent<AudioSourceSpatial>();
+        if (spatial == null)
+            spatial = source_.gameObject.AddComponent<AudioSourceSpatial>();
         if (spatial)
         {
             spatial.target = event_.target.transform;

@@ -94,9 +94,9 @@ public class AudioEventTrigger : MonoBehaviour
 
     float _GetClosestDistance()
     {
-        // Without a GameManager the distance is float.MaxValue, so range checks never pass.
+        // Without a GameManager or player the distance is float.MaxValue; range checks never pass.
         float distance = float.MaxValue;
-        if (GameManager.HasInstance)
+        if (GameManager.HasInstance && GameManager.Instance.player)
         {
             // Vector2.Distance uses only x and y; depth is ignored.
             distance = Vector2.Distance(transform.position, GameManager.Instance.player.body.position);

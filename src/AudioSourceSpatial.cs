@@ -82,6 +82,9 @@ public class AudioSourceSpatial : MonoBehaviour
 
     Vector2 _GetClosestHeading()
     {
+        // Without a player the last heading is kept.
+        if (!GameManager.Instance.player)
+            return _old_heading;
         var heading = (GameManager.Instance.player.body.position - (Vector2)transform.position);
         return heading;
     }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Fenvovia;
+using Math = System.Math;
 
 
 public static class Draw

@@ -66,7 +66,7 @@ namespace Fenvovia
             return Vector2.Lerp(point1, point2, 0.5f);
         }
 
-        public static Vector2 RotateVector2(Vector2 vec_, float degrees_)
+        public static Vector2 RotateVector2(this Vector2 vec_, float degrees_)
         {
             // From here degrees_ holds radians. The rotation is counterclockwise and keeps the
             // original length.
