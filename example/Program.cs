@@ -110,6 +110,13 @@ public static class Program
         return go_.AddComponent<T>();
     }
 
+    static void _Circle(GameObject go_, float radius_, bool trigger_)
+    {
+        CircleCollider2D collider = _Add<CircleCollider2D>(go_);
+        collider.radius = radius_;
+        collider.isTrigger = trigger_;
+    }
+
     static GameObject _Child(GameObject parent_, string name_)
     {
         GameObject go = new GameObject(name_);
@@ -147,7 +154,7 @@ public static class Program
         go.layer = PLAYER;
         go.tag = "Player";
         SpriteRenderer sprite = _Add<SpriteRenderer>(go);
-        _Add<CircleCollider2D>(go).radius = 0.5f;
+        _Circle(go, 0.5f, false);
         _Add<Rigidbody2D>(go);
         _Add<PlayerInput>(go);
         Health health = _Add<Health>(go);
@@ -169,9 +176,7 @@ public static class Program
     {
         GameObject go = Engine.CreatePrefab(name_);
         go.layer = layer_;
-        CircleCollider2D collider = _Add<CircleCollider2D>(go);
-        collider.radius = 0.1f;
-        collider.isTrigger = true;
+        _Circle(go, 0.1f, true);
         _Add<Rigidbody2D>(go);
         Bullet bullet = _Add<Bullet>(go);
         bullet.data = ScriptableObject.CreateInstance<BulletData>();
@@ -199,16 +204,14 @@ public static class Program
         GameObject go = Engine.CreatePrefab(name_);
         go.layer = ENEMY;
         SpriteRenderer sprite = _Add<SpriteRenderer>(go);
-        _Add<CircleCollider2D>(go).radius = 0.5f;
+        _Circle(go, 0.5f, false);
         _Add<Rigidbody2D>(go);
         Health health = _Add<Health>(go);
         health.takeDamage = _audio.Get("hit");
 
         GameObject sensor_go = _Child(go, "Sensor");
         sensor_go.layer = SENSOR;
-        CircleCollider2D sensor_collider = _Add<CircleCollider2D>(sensor_go);
-        sensor_collider.radius = 1.5f;
-        sensor_collider.isTrigger = true;
+        _Circle(sensor_go, 1.5f, true);
         ActorSensor sensor = _Add<ActorSensor>(sensor_go);
         sensor.layers = 1 << ENEMY;
 
@@ -315,9 +318,7 @@ public static class Program
             GameObject go = _Child(hex_root, "Hexagon");
             go.layer = ZONE;
             go.transform.position = position;
-            CircleCollider2D collider = _Add<CircleCollider2D>(go);
-            collider.radius = 1.0f;
-            collider.isTrigger = true;
+            _Circle(go, 1.0f, true);
             Hexagon hex = _Add<Hexagon>(go);
             hex.OnCompleted += e_ => Console.WriteLine("hexagon at " + (Vector2)e_.origin.transform.position + " completed");
         }
@@ -332,9 +333,7 @@ public static class Program
         GameObject zone = new GameObject("Zone");
         zone.layer = ZONE;
         zone.transform.position = zone_;
-        CircleCollider2D zone_collider = _Add<CircleCollider2D>(zone);
-        zone_collider.radius = 1.5f;
-        zone_collider.isTrigger = true;
+        _Circle(zone, 1.5f, true);
         EventTrigger trigger = _Add<EventTrigger>(zone);
         trigger.triggerTag = "Player";
         trigger.OnEvent += spawn.Begin;
