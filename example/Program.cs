@@ -140,7 +140,7 @@ public static class Program
 
         Bullet player_bullet = _MakeBullet("PlayerBullet", PLAYER_BULLET, 0.4f, 8.0f, 0.25f, 1 << ENEMY, death);
         Bullet enemy_bullet = _MakeBullet("EnemyBullet", ENEMY_BULLET, 0.2f, 8.0f, 0.2f, 1 << PLAYER, death);
-        Bullet blast = _MakeBullet("Blast", ENEMY_BULLET, 0.0f, 3.0f, 1.0f, (1 << PLAYER) | (1 << ENEMY), death);
+        Bullet blast = _MakeBullet("Blast", ENEMY_BULLET, 0.0f, 3.0f, 1.0f, 1 << PLAYER, death);
         blast.data.falloffDamage = true;
         blast.data.falloffCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 

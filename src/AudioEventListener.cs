@@ -200,6 +200,7 @@ public class AudioEventListener : MonoBehaviour
         source.DOKill();
         if (fadeInTime > 0.0f)
         {
+            source.volume = 0.0f;
             source.DOFade(desired_volume, fadeInTime);
             source.DOPitch(desired_pitch, fadeInTime);
         }
@@ -213,7 +214,7 @@ public class AudioEventListener : MonoBehaviour
         // Start the source
         source.PlayDelayed(delay);
         if (isSpatial)
-            _SetupSpatial(source, event_);
+            _SetupSpatial(source, event_, desired_volume);
 
         if (loop && event_.toggle == AudioEventToggle.On)
         {
@@ -317,7 +318,7 @@ public class AudioEventListener : MonoBehaviour
     } //_EndLoop
 
     // Add an AudioSourceSpatial to the chosen source to manage range and panning
-    void _SetupSpatial(AudioSource source_, AudioEvent event_)
+    void _SetupSpatial(AudioSource source_, AudioEvent event_, float volume_)
     {
         // A source keeps one AudioSourceSpatial, added on its first use and retargeted on reuse.
         AudioSourceSpatial spatial = source_.GetComponent<AudioSourceSpatial>();
@@ -328,7 +329,7 @@ public class AudioEventListener : MonoBehaviour
             spatial.target = event_.target.transform;
             spatial.source = source_;
             spatial.range = event_.range;
-            spatial.targetVolume = source_.volume;
+            spatial.targetVolume = volume_;
             if (fadeInTime == 0.0f)
                 spatial.ForceUpdate();
 

@@ -21,7 +21,7 @@ public class AudioSourceSpatial : MonoBehaviour
     }
     public float GetVolume()
     {
-        return 1.0f - _GetNormalizedValue(_old_heading);
+        return targetVolume * (1.0f - _GetNormalizedValue(_old_heading));
     }
     // ========================================================================
 
