@@ -50,15 +50,6 @@ namespace DG.Tweening
             return killed;
         }
 
-        public static int TotalActiveTweens()
-        {
-            int active = 0;
-            foreach (Tween tween in _tweens)
-                if (tween._active)
-                    ++active;
-            return active;
-        }
-
         internal static void _Add(Tween tween_) { _tweens.Add(tween_); }
 
         internal static void ResetWorld()
@@ -94,8 +85,6 @@ namespace DG.Tweening
 
         public float Duration(bool includeLoops_ = true) => _duration;
         public float Elapsed(bool includeLoops_ = true) => _elapsed;
-        public bool IsActive() => _active;
-        public bool IsPlaying() => _active && !_complete;
 
         /// <summary>Jumps to the end value and completes (OnComplete once).</summary>
         public void Complete()

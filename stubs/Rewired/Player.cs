@@ -12,10 +12,9 @@ namespace Rewired
         private readonly Dictionary<int, float> _axes = new Dictionary<int, float>();
         private readonly Dictionary<int, Button> _buttons = new Dictionary<int, Button>();
 
-        public int id { get; }
         public ControllerHelper controllers { get; } = new ControllerHelper();
 
-        internal Player(int id_) { id = id_; }
+        internal Player(int id_) { }
 
         // ---
         /// <summary>While all of the player's maps are off, axes read zero and buttons released.</summary>

@@ -8,17 +8,11 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
-        public Keyframe(float time_, float value_) { time = time_; value = value_; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time_, float value_, float in_tangent_, float out_tangent_)
-        {
-            time = time_; value = value_; inTangent = in_tangent_; outTangent = out_tangent_;
-        }
+        public Keyframe(float time_, float value_) { time = time_; value = value_; }
     }
 
-    // Evaluates linearly between keys (tangents are kept but not used), clamped at both ends.
+    // Evaluates linearly between keys, clamped at both ends.
     [Serializable]
     public class AnimationCurve
     {
@@ -28,15 +22,12 @@ namespace UnityEngine
 
         public Keyframe[] keys
         {
-            get { return (Keyframe[])m_Keys.Clone(); }
             set
             {
                 m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
                 Array.Sort(m_Keys, (a_, b_) => a_.time.CompareTo(b_.time));
             }
         }
-
-        public int length { get { return m_Keys.Length; } }
 
         public float Evaluate(float time_)
         {
@@ -51,11 +42,6 @@ namespace UnityEngine
                 }
             }
             return m_Keys[m_Keys.Length - 1].value;
-        }
-
-        public static AnimationCurve Linear(float time_start_, float value_start_, float time_end_, float value_end_)
-        {
-            return new AnimationCurve(new Keyframe(time_start_, value_start_), new Keyframe(time_end_, value_end_));
         }
     }
 }

@@ -24,7 +24,6 @@ public sealed class RequireComponent : Attribute
 public sealed class CreateAssetMenuAttribute : Attribute
 {
     public string menuName { get; set; }
-    public string fileName { get; set; }
 }
 
 [AttributeUsage(AttributeTargets.Field, Inherited = true)]

@@ -9,7 +9,6 @@ public class Camera : Behaviour
 
 public class Renderer : Component
 {
-    public bool enabled { get; set; } = true;
 }
 
 public class SpriteRenderer : Renderer

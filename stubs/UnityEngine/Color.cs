@@ -33,7 +33,6 @@ namespace UnityEngine
             return new Color(a_.r + (b_.r - a_.r) * t_, a_.g + (b_.g - a_.g) * t_, a_.b + (b_.b - a_.b) * t_, a_.a + (b_.a - a_.a) * t_);
         }
 
-        public static Color operator *(Color a_, float f_) { return new Color(a_.r * f_, a_.g * f_, a_.b * f_, a_.a * f_); }
         public static bool operator ==(Color a_, Color b_) { return a_.Equals(b_); }
         public static bool operator !=(Color a_, Color b_) { return !a_.Equals(b_); }
 

@@ -10,14 +10,10 @@ public class Component : Object
 
     public GameObject gameObject => _game_object;
     public Transform transform => _game_object.transform;
-    public string tag { get => _game_object.tag; set => _game_object.tag = value; }
 
     public bool CompareTag(string tag_) => _game_object.CompareTag(tag_);
     public T GetComponent<T>() => _game_object.GetComponent<T>();
-    public Component GetComponent(Type type_) => _game_object.GetComponent(type_);
-    public T GetComponentInChildren<T>(bool includeInactive_ = false) => _game_object.GetComponentInChildren<T>(includeInactive_);
     public T[] GetComponentsInChildren<T>(bool includeInactive_ = false) => _game_object.GetComponentsInChildren<T>(includeInactive_);
-    public void SendMessage(string methodName_, object value_ = null) => _game_object.SendMessage(methodName_, value_);
 
     internal virtual bool _enabledSelf => true;
 }
@@ -38,7 +34,6 @@ public class Behaviour : Component
         }
     }
 
-    public bool isActiveAndEnabled => _enabled && _game_object.activeInHierarchy;
     internal override bool _enabledSelf => _enabled;
 }
 
@@ -57,13 +52,6 @@ public class MonoBehaviour : Behaviour
         co._Step();
         return co;
     }
-
-    public void StopCoroutine(Coroutine routine_)
-    {
-        if (routine_ != null) { routine_._done = true; }
-    }
-
-    public void StopAllCoroutines() => Engine._coroutines.ForEach(c_ => c_._done |= c_._owner == this);
 }
 
 public class ScriptableObject : Object

@@ -10,8 +10,6 @@ public class YieldInstruction { }
 /// <summary>Always done: the stand-in loads and unloads scenes at once.</summary>
 public class AsyncOperation : YieldInstruction
 {
-    public bool isDone => true;
-    public float progress => 1f;
 }
 
 /// <summary>

@@ -27,7 +27,6 @@ public static class Debug
     public static readonly List<DrawnLine> drawnLines = new List<DrawnLine>();
 
     public static void Log(object message_, Object context_ = null) => _Write(message_, LogType.Log);
-    public static void LogWarning(object message_, Object context_ = null) => _Write(message_, LogType.Warning);
     public static void LogError(object message_, Object context_ = null) => _Write(message_, LogType.Error);
 
     public static void LogException(Exception exception_)
@@ -45,8 +44,6 @@ public static class Debug
 
     /// <summary>Pauses nothing: there is no editor.</summary>
     public static void Break() { }
-
-    public static void DrawLine(Vector3 start_, Vector3 end_) => DrawLine(start_, end_, Color.white);
 
     public static void DrawLine(Vector3 start_, Vector3 end_, Color color_, float duration_ = 0f, bool depthTest_ = true)
     {

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call_) => (_listeners ??= new List<UnityAction<T0>>()).Add(call_);
         public void RemoveListener(UnityAction<T0> call_) => _listeners?.RemoveAll(l_ => l_.Equals(call_));
-        public void RemoveAllListeners() => _listeners?.Clear();
 
         /// <summary>Calls the listeners there are when it starts, in the order they were added.</summary>
         public void Invoke(T0 arg0_)

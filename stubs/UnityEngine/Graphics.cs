@@ -22,36 +22,18 @@ public sealed class Mesh : Object
     internal Vector3[] _vertices = new Vector3[0];
     internal int[] _triangles = new int[0];
 
-    public Vector3[] vertices { get => (Vector3[])_vertices.Clone(); set => _vertices = (Vector3[])value.Clone(); }
-    public int[] triangles { get => (int[])_triangles.Clone(); set => _triangles = (int[])value.Clone(); }
-    public Vector3[] normals { get; private set; } = new Vector3[0];
-    public Bounds bounds { get; set; }
+    public Vector3[] vertices { set => _vertices = (Vector3[])value.Clone(); }
+    public int[] triangles { set => _triangles = (int[])value.Clone(); }
 
     public void Clear()
     {
-        _vertices = normals = new Vector3[0];
+        _vertices = new Vector3[0];
         _triangles = new int[0];
     }
 
-    public void RecalculateBounds()
-    {
-        var b = new Bounds(_vertices.FirstOrDefault(), Vector3.zero);
-        foreach (var v in _vertices) { b.Encapsulate(v); }
-        bounds = b;
-    }
-
-    /// <summary>Each vertex: the normalized sum of its triangles' face normals.</summary>
-    public void RecalculateNormals()
-    {
-        var n = new Vector3[_vertices.Length];
-        for (int i = 0; i + 2 < _triangles.Length; i += 3)
-        {
-            Vector3 a = _vertices[_triangles[i]];
-            Vector3 face = Vector3.Cross(_vertices[_triangles[i + 1]] - a, _vertices[_triangles[i + 2]] - a);
-            for (int k = i; k < i + 3; ++k) { n[_triangles[k]] += face; }
-        }
-        normals = n.Select(v_ => v_.normalized).ToArray();
-    }
+    /// <summary>Nothing reads a mesh's bounds or normals: they are not kept.</summary>
+    public void RecalculateBounds() { }
+    public void RecalculateNormals() { }
 }
 
 public sealed class Shader : Object
@@ -76,7 +58,6 @@ public class Material : Object
 
     public Shader shader { get; set; }
     public void SetColor(string name_, Color color_) => _colors[name_] = color_;
-    public Color GetColor(string name_) => _colors.TryGetValue(name_, out var c) ? c : Color.white;
     /// <summary>True when there is a shader to render with; nothing is rendered.</summary>
     public bool SetPass(int pass_) => shader;
 }

@@ -8,11 +8,9 @@ namespace UnityEngine
     {
         [SerializeField] private int m_Mask;
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public int value { get { return m_Mask; } }
 
         public static implicit operator int(LayerMask mask_) { return mask_.m_Mask; }
         public static implicit operator LayerMask(int value_) { return new LayerMask { m_Mask = value_ }; }
-
-        public override string ToString() { return m_Mask.ToString(); }
     }
 }

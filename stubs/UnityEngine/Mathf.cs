@@ -12,10 +12,8 @@ namespace UnityEngine
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f_) { return Math.Abs(f_); }
-        public static int Abs(int i_) { return Math.Abs(i_); }
         public static float Sign(float f_) { return f_ >= 0f ? 1f : -1f; }
         public static float Min(float a_, float b_) { return a_ < b_ ? a_ : b_; }
-        public static int Min(int a_, int b_) { return a_ < b_ ? a_ : b_; }
         public static float Max(float a_, float b_) { return a_ > b_ ? a_ : b_; }
         public static int Max(int a_, int b_) { return a_ > b_ ? a_ : b_; }
         public static float Clamp(float v_, float min_, float max_) { return v_ < min_ ? min_ : v_ > max_ ? max_ : v_; }
@@ -31,7 +29,6 @@ namespace UnityEngine
         public static int CeilToInt(float f_) { return (int)Math.Ceiling(f_); }
         // Math.Round rounds halves to even, as Unity's does.
         public static int RoundToInt(float f_) { return (int)Math.Round(f_); }
-        public static float Lerp(float a_, float b_, float t_) { return a_ + (b_ - a_) * Clamp01(t_); }
         public static float Repeat(float t_, float length_) { return Clamp(t_ - Floor(t_ / length_) * length_, 0f, length_); }
 
         public static bool Approximately(float a_, float b_)

@@ -9,11 +9,10 @@ namespace UnityEngine
         public float m00, m01, m02, m03;
         public float m10, m11, m12, m13;
         public float m20, m21, m22, m23;
-        public float m30, m31, m32, m33;
 
         public static Matrix4x4 identity
         {
-            get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; }
+            get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f }; }
         }
 
         // Translation, then rotation, then scale applied to a point: T * R * S.
@@ -27,7 +26,6 @@ namespace UnityEngine
                 m00 = c0.x, m01 = c1.x, m02 = c2.x, m03 = position_.x,
                 m10 = c0.y, m11 = c1.y, m12 = c2.y, m13 = position_.y,
                 m20 = c0.z, m21 = c1.z, m22 = c2.z, m23 = position_.z,
-                m33 = 1f,
             };
         }
 
@@ -37,21 +35,6 @@ namespace UnityEngine
                 m00 * p_.x + m01 * p_.y + m02 * p_.z + m03,
                 m10 * p_.x + m11 * p_.y + m12 * p_.z + m13,
                 m20 * p_.x + m21 * p_.y + m22 * p_.z + m23);
-        }
-
-        public Vector3 MultiplyPoint(Vector3 p_)
-        {
-            Vector3 r = MultiplyPoint3x4(p_);
-            float w = m30 * p_.x + m31 * p_.y + m32 * p_.z + m33;
-            return r / w;
-        }
-
-        public Vector3 MultiplyVector(Vector3 v_)
-        {
-            return new Vector3(
-                m00 * v_.x + m01 * v_.y + m02 * v_.z,
-                m10 * v_.x + m11 * v_.y + m12 * v_.z,
-                m20 * v_.x + m21 * v_.y + m22 * v_.z);
         }
     }
 }

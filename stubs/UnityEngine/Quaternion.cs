@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Quaternion (Unity is not to be had here).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -48,7 +47,6 @@ namespace UnityEngine
                 else { ey = Math.Atan2(-m20, m00); }
                 return new Vector3(_Wrap(ex), _Wrap(ey), _Wrap(ez));
             }
-            set { this = Euler(value); }
         }
 
         private static float _Wrap(double radians_)
@@ -62,8 +60,6 @@ namespace UnityEngine
             float n = q_.x * q_.x + q_.y * q_.y + q_.z * q_.z + q_.w * q_.w;
             return new Quaternion(-q_.x / n, -q_.y / n, -q_.z / n, q_.w / n);
         }
-
-        public static float Dot(Quaternion a_, Quaternion b_) { return a_.x * b_.x + a_.y * b_.y + a_.z * b_.z + a_.w * b_.w; }
 
         public static Quaternion operator *(Quaternion a_, Quaternion b_)
         {
@@ -82,16 +78,8 @@ namespace UnityEngine
             return v_ + q_.w * t + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a_, Quaternion b_) { return Dot(a_, b_) > 1f - 1e-6f; }
-        public static bool operator !=(Quaternion a_, Quaternion b_) { return !(a_ == b_); }
-
         public bool Equals(Quaternion other_) { return x == other_.x && y == other_.y && z == other_.z && w == other_.w; }
         public override bool Equals(object other_) { return other_ is Quaternion q && Equals(q); }
         public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-        }
     }
 }

@@ -11,9 +11,9 @@ public enum LoadSceneMode { Single, Additive }
 // A scene (loaded, or once loaded), or a prefab's container (never loaded).
 internal sealed class SceneData
 {
-    public string _name = "", _path = "";
+    public string _path = "";
     public int _build_index = -1;
-    public bool _loaded, _prefab;
+    public bool _loaded;
     public readonly List<GameObject> _roots = new List<GameObject>();
 }
 
@@ -23,11 +23,8 @@ public struct Scene
 
     internal Scene(SceneData data_) { _data = data_; }
 
-    public string name => _data?._name;
-    public string path => _data?._path;
     public int buildIndex => _data?._build_index ?? -1;
     public bool isLoaded => _data != null && _data._loaded;
-    public bool IsValid() => _data != null;
     /// <summary>The root objects in creation order.</summary>
     public GameObject[] GetRootGameObjects() => _data?._roots.ToArray() ?? new GameObject[0];
 }
@@ -65,7 +62,6 @@ public static class SceneManager
 
     /// <summary>The loaded scene of that path, else an invalid one that is not loaded.</summary>
     public static Scene GetSceneByPath(string scenePath_) => new Scene(_loaded.Find(s_ => s_._path == scenePath_));
-    public static Scene GetActiveScene() => new Scene(_active);
 
     // --- inside the stand-in
 
@@ -81,7 +77,7 @@ public static class SceneManager
 
     internal static SceneData _NewUntitled()
     {
-        _active = new SceneData { _name = "Untitled", _loaded = true };
+        _active = new SceneData { _loaded = true };
         _loaded.Add(_active);
         return _active;
     }
@@ -97,7 +93,7 @@ public static class SceneManager
         }
         if (mode_ == LoadSceneMode.Single) { _loaded.ToList().ForEach(_Unload); }
         string path = _builds[index].Key;
-        var scene = new SceneData { _name = Path.GetFileNameWithoutExtension(path), _path = path, _build_index = index };
+        var scene = new SceneData { _path = path, _build_index = index };
         SceneData previous = _building;
         _building = scene;
         try { _builds[index].Value(); }

@@ -17,7 +17,7 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localPosition { get => _local_position; set => _local_position = value; }
     public Quaternion localRotation { get => _local_rotation; set => _local_rotation = value; }
-    public Vector3 localScale { get => _local_scale; set => _local_scale = value; }
+    public Vector3 localScale { get => _local_scale; }
 
     public Vector3 position
     {
@@ -31,10 +31,8 @@ public class Transform : Component, IEnumerable
         set => _local_rotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
     }
 
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 eulerAngles { get => rotation.eulerAngles; }
     public Vector3 lossyScale => _parent == null ? _local_scale : Vector3.Scale(_parent.lossyScale, _local_scale);
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
 
     public Vector3 TransformPoint(Vector3 point_)
     {
@@ -56,7 +54,6 @@ public class Transform : Component, IEnumerable
     // --- hierarchy
 
     public Transform parent { get => _parent; set => SetParent(value, true); }
-    public Transform root => _parent == null ? this : _parent.root;
     public int childCount => _children.Count;
     public Transform GetChild(int index_) => _children[index_];
     public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();

@@ -12,16 +12,12 @@ namespace UnityEngine
         public float z;
 
         public Vector3(float x_, float y_, float z_) { x = x_; y = y_; z = z_; }
-        public Vector3(float x_, float y_) { x = x_; y = y_; z = 0f; }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -35,15 +31,11 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize() { this = normalized; }
-
         public static float Dot(Vector3 a_, Vector3 b_) { return a_.x * b_.x + a_.y * b_.y + a_.z * b_.z; }
         public static Vector3 Cross(Vector3 a_, Vector3 b_)
         {
             return new Vector3(a_.y * b_.z - a_.z * b_.y, a_.z * b_.x - a_.x * b_.z, a_.x * b_.y - a_.y * b_.x);
         }
-        public static float Distance(Vector3 a_, Vector3 b_) { return (a_ - b_).magnitude; }
-        public static Vector3 Lerp(Vector3 a_, Vector3 b_, float t_) { return a_ + (b_ - a_) * Mathf.Clamp01(t_); }
         public static Vector3 Scale(Vector3 a_, Vector3 b_) { return new Vector3(a_.x * b_.x, a_.y * b_.y, a_.z * b_.z); }
 
         public static Vector3 ClampMagnitude(Vector3 v_, float max_)
@@ -77,7 +69,6 @@ namespace UnityEngine
         // --- operators
         public static Vector3 operator +(Vector3 a_, Vector3 b_) { return new Vector3(a_.x + b_.x, a_.y + b_.y, a_.z + b_.z); }
         public static Vector3 operator -(Vector3 a_, Vector3 b_) { return new Vector3(a_.x - b_.x, a_.y - b_.y, a_.z - b_.z); }
-        public static Vector3 operator -(Vector3 a_) { return new Vector3(-a_.x, -a_.y, -a_.z); }
         public static Vector3 operator *(Vector3 a_, float d_) { return new Vector3(a_.x * d_, a_.y * d_, a_.z * d_); }
         public static Vector3 operator *(float d_, Vector3 a_) { return new Vector3(a_.x * d_, a_.y * d_, a_.z * d_); }
         public static Vector3 operator /(Vector3 a_, float d_) { return new Vector3(a_.x / d_, a_.y / d_, a_.z / d_); }

@@ -4,9 +4,7 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
-        public float length { get { return frequency > 0 ? samples / (float) frequency : 0f; } }
 
         private AudioClip() { }
 
@@ -17,7 +15,6 @@ namespace UnityEngine
             var clip = new AudioClip();
             clip.name = name_;
             clip.samples = System.Math.Max(lengthSamples_, 0);
-            clip.channels = channels_;
             clip.frequency = frequency_;
             return clip;
         }

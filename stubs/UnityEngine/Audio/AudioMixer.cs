@@ -21,7 +21,5 @@ namespace UnityEngine.Audio
     // ---
     public class AudioMixerGroup : Object
     {
-        /// <summary>The mixer the group belongs to (the host sets it).</summary>
-        public AudioMixer audioMixer { get; set; }
     }
 }

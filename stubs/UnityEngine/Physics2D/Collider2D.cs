@@ -30,16 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Shape2D s = _Shape();
-                return s.circle ? new Bounds(s.center, new Vector3(s.radius * 2f, s.radius * 2f, 0f))
-                                : new Bounds((s.min + s.max) * 0.5f, s.max - s.min);
-            }
-        }
-
         internal abstract Shape2D _Shape();
 
         // --- helpers for the shapes

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public struct ContactPoint2D
     {
-        public Vector2 point;
         // Points from the other collider towards the one that receives the message.
         public Vector2 normal;
     }
@@ -11,10 +10,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public Collider2D otherCollider;
         public ContactPoint2D[] contacts;
 
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 }

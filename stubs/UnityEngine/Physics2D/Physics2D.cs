@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static bool queriesHitTriggers = true;
 
@@ -68,7 +67,7 @@ namespace UnityEngine
             var colliders = _Colliders();
             var triggers = new Dictionary<(int, int), (Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
-            var touching = new List<(Collider2D, Collider2D, Vector2, Vector2)>();
+            var touching = new List<(Collider2D, Collider2D, Vector2)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -77,7 +76,7 @@ namespace UnityEngine
                     Rigidbody2D body_a = a.attachedRigidbody, body_b = b.attachedRigidbody;
                     if ((body_a == null && body_b == null) || body_a == body_b) { continue; }
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || GetIgnoreCollision(a, b)) { continue; }
-                    if (!_Overlap(colliders[i].Item2, colliders[j].Item2, out Vector2 normal, out float depth, out Vector2 point)) { continue; }
+                    if (!_Overlap(colliders[i].Item2, colliders[j].Item2, out Vector2 normal, out float depth, out _)) { continue; }
 
                     if (a.isTrigger || b.isTrigger)
                     {
@@ -86,7 +85,7 @@ namespace UnityEngine
                         if (!_triggers.ContainsKey(key)) { entered.Add((a, b)); }
                         continue;
                     }
-                    touching.Add((a, b, normal, point));
+                    touching.Add((a, b, normal));
                     _Separate(body_a, body_b, normal * depth);
                 }
             }
@@ -100,10 +99,10 @@ namespace UnityEngine
                 if (a != null && b != null) { _Send(a, "OnTriggerExit2D", b); _Send(b, "OnTriggerExit2D", a); }
             }
             foreach (var (a, b) in entered) { _Send(a, "OnTriggerEnter2D", b); _Send(b, "OnTriggerEnter2D", a); }
-            foreach (var (a, b, normal, point) in touching)
+            foreach (var (a, b, normal) in touching)
             {
-                _Send(a, "OnCollisionStay2D", _Collision(a, b, normal, point));
-                _Send(b, "OnCollisionStay2D", _Collision(b, a, Vector2.zero - normal, point));
+                _Send(a, "OnCollisionStay2D", _Collision(b, normal));
+                _Send(b, "OnCollisionStay2D", _Collision(a, Vector2.zero - normal));
             }
         }
 
@@ -112,10 +111,10 @@ namespace UnityEngine
             if (to_ != null) { to_.gameObject.SendMessage(message_, value_); }
         }
 
-        private static Collision2D _Collision(Collider2D self_, Collider2D other_, Vector2 normal_, Vector2 point_)
+        private static Collision2D _Collision(Collider2D other_, Vector2 normal_)
         {
-            var contact = new ContactPoint2D { point = point_, normal = normal_ };
-            return new Collision2D { collider = other_, otherCollider = self_, contacts = new[] { contact } };
+            var contact = new ContactPoint2D { normal = normal_ };
+            return new Collision2D { collider = other_, contacts = new[] { contact } };
         }
 
         // Pushes movable bodies apart by push_ (which points towards a's body).
@@ -211,12 +210,8 @@ namespace UnityEngine
             foreach (var (collider, shape) in _Colliders())
             {
                 if ((mask_ & (1 << collider.gameObject.layer)) == 0 || (collider.isTrigger && !queriesHitTriggers)) { continue; }
-                if (!_Sweep(shape, origin_, radius_, dir, out float t, out Vector2 normal) || t > distance_) { continue; }
-                Vector2 center = origin_ + dir * t;
-                Vector2 point = shape.circle ? shape.center + (center - shape.center).normalized * shape.radius
-                                             : new Vector2(Mathf.Clamp(center.x, shape.min.x, shape.max.x), Mathf.Clamp(center.y, shape.min.y, shape.max.y));
-                float fraction = float.IsInfinity(distance_) || distance_ <= 0f ? 0f : t / distance_;
-                hits.Add(new RaycastHit2D { collider = collider, point = point, normal = normal, distance = t, fraction = fraction });
+                if (!_Sweep(shape, origin_, radius_, dir, out float t, out _) || t > distance_) { continue; }
+                hits.Add(new RaycastHit2D { collider = collider, distance = t });
             }
             return hits.OrderBy(h_ => h_.distance).ToArray();
         }

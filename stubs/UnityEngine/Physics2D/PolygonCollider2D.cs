@@ -19,8 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2[] points { get { return _paths.Count > 0 ? GetPath(0) : new Vector2[0]; } set { SetPath(0, value); } }
-
         public Vector2[] GetPath(int index_) { return (Vector2[])_paths[index_].Clone(); }
 
         public void SetPath(int index_, Vector2[] points_)

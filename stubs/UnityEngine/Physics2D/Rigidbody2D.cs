@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         private Vector2? _move_target;
-        private float? _rotate_target;
 
         public Vector2 velocity;
         public bool isKinematic;
@@ -25,15 +24,12 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector2 position_) { _move_target = position_; }
-        public void MoveRotation(float angle_) { _rotate_target = angle_; }
 
         internal void _Step(float step_)
         {
             if (_move_target.HasValue) { position = _move_target.Value; }
             else if (velocity != Vector2.zero) { position += velocity * step_; }
-            if (_rotate_target.HasValue) { rotation = _rotate_target.Value; }
             _move_target = null;
-            _rotate_target = null;
         }
     }
 }
