@@ -7,7 +7,6 @@ public class ActorTests : World
 {
     public ActorTests()
     {
-        Random.InitState(1);
         B.Matrix();
         B.Dynamic();
     }

@@ -17,6 +17,7 @@ public abstract class World : IDisposable
     protected World()
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(0);
         Application.logMessageReceived += _OnLog;
     }
 
