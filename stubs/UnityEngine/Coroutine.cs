@@ -10,6 +10,7 @@ public class YieldInstruction { }
 /// <summary>Always done: the stand-in loads and unloads scenes at once.</summary>
 public class AsyncOperation : YieldInstruction
 {
+    public bool isDone => true;
 }
 
 /// <summary>

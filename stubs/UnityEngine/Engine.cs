@@ -96,7 +96,7 @@ public static class Engine
     /// <summary>A root object in no scene; objects parented under it join it. Its components never get messages.</summary>
     public static GameObject CreatePrefab(string name_)
     {
-        var prefab = new SceneData();
+        var prefab = new SceneData { _prefab = true };
         _prefabs.Add(prefab);
         var go = new GameObject(name_, prefab);
         prefab._roots.Add(go);

@@ -29,6 +29,15 @@ public sealed class GameObject : Object
         _components.Add(transform);
     }
 
+    public Scene scene => new Scene(_scene._prefab ? null : _scene);
+    public bool activeSelf => _active;
+    public void SetActive(bool value_)
+    {
+        if (_active == value_) { return; }
+        _active = value_;
+        Engine._Sync(this);
+    }
+
     public bool activeInHierarchy => _active && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
     // In a loaded scene, not a prefab, not destroyed: its components get messages.
     internal bool _running => !_destroyed && _scene._loaded;

@@ -13,7 +13,7 @@ internal sealed class SceneData
 {
     public string _path = "";
     public int _build_index = -1;
-    public bool _loaded;
+    public bool _loaded, _prefab;
     public readonly List<GameObject> _roots = new List<GameObject>();
 }
 
@@ -23,6 +23,7 @@ public struct Scene
 
     internal Scene(SceneData data_) { _data = data_; }
 
+    public string path => _data?._path;
     public int buildIndex => _data?._build_index ?? -1;
     public bool isLoaded => _data != null && _data._loaded;
     /// <summary>The root objects in creation order.</summary>

@@ -17,7 +17,7 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localPosition { get => _local_position; set => _local_position = value; }
     public Quaternion localRotation { get => _local_rotation; set => _local_rotation = value; }
-    public Vector3 localScale { get => _local_scale; }
+    public Vector3 localScale { get => _local_scale; set => _local_scale = value; }
 
     public Vector3 position
     {

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public int samples { get; private set; }
         public int frequency { get; private set; }
+        public float length { get { return frequency > 0 ? samples / (float) frequency : 0f; } }
 
         private AudioClip() { }
 
