@@ -76,7 +76,7 @@ namespace UnityEngine
                     Rigidbody2D body_a = a.attachedRigidbody, body_b = b.attachedRigidbody;
                     if ((body_a == null && body_b == null) || body_a == body_b) { continue; }
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || GetIgnoreCollision(a, b)) { continue; }
-                    if (!_Overlap(colliders[i].Item2, colliders[j].Item2, out Vector2 normal, out float depth, out _)) { continue; }
+                    if (!_Overlap(colliders[i].Item2, colliders[j].Item2, out Vector2 normal, out float depth)) { continue; }
 
                     if (a.isTrigger || b.isTrigger)
                     {
@@ -133,7 +133,7 @@ namespace UnityEngine
 
         // --- overlap of two shapes: normal points from b towards a, depth is the penetration
 
-        private static bool _Overlap(Shape2D a_, Shape2D b_, out Vector2 normal_, out float depth_, out Vector2 point_)
+        private static bool _Overlap(Shape2D a_, Shape2D b_, out Vector2 normal_, out float depth_)
         {
             if (a_.circle && b_.circle)
             {
@@ -141,14 +141,13 @@ namespace UnityEngine
                 float dist = d.magnitude;
                 normal_ = dist > 1e-6f ? d / dist : Vector2.up;
                 depth_ = a_.radius + b_.radius - dist;
-                point_ = b_.center + normal_ * b_.radius;
                 return depth_ > 0f;
             }
             if (a_.circle || b_.circle)
             {
                 bool a_round = a_.circle;
                 Shape2D round = a_round ? a_ : b_, box = a_round ? b_ : a_;
-                Vector2 n = _BoxNormal(box, round.center, out float outside, out point_);
+                Vector2 n = _BoxNormal(box, round.center, out float outside);
                 depth_ = round.radius - outside;
                 normal_ = a_round ? n : -n;
                 return depth_ > 0f;
@@ -158,29 +157,24 @@ namespace UnityEngine
             Vector2 between = a_.center - b_.center;
             normal_ = dx < dy ? new Vector2(Mathf.Sign(between.x), 0f) : new Vector2(0f, Mathf.Sign(between.y));
             depth_ = Mathf.Min(dx, dy);
-            Vector2 lo = new Vector2(Mathf.Max(a_.min.x, b_.min.x), Mathf.Max(a_.min.y, b_.min.y));
-            Vector2 hi = new Vector2(Mathf.Min(a_.max.x, b_.max.x), Mathf.Min(a_.max.y, b_.max.y));
-            point_ = (lo + hi) * 0.5f;
             return dx > 0f && dy > 0f;
         }
 
-        // Outward normal of the box towards p_, p_'s signed distance from the box (negative
-        // inside) and the nearest point of the box.
-        private static Vector2 _BoxNormal(Shape2D box_, Vector2 p_, out float distance_, out Vector2 nearest_)
+        // Outward normal of the box towards p_, and p_'s signed distance from the box (negative
+        // inside).
+        private static Vector2 _BoxNormal(Shape2D box_, Vector2 p_, out float distance_)
         {
-            nearest_ = new Vector2(Mathf.Clamp(p_.x, box_.min.x, box_.max.x), Mathf.Clamp(p_.y, box_.min.y, box_.max.y));
-            Vector2 d = p_ - nearest_;
+            Vector2 nearest = new Vector2(Mathf.Clamp(p_.x, box_.min.x, box_.max.x), Mathf.Clamp(p_.y, box_.min.y, box_.max.y));
+            Vector2 d = p_ - nearest;
             distance_ = d.magnitude;
             if (distance_ > 0f) { return d / distance_; }
             // Inside: out through the nearest side.
             float left = p_.x - box_.min.x, right = box_.max.x - p_.x, down = p_.y - box_.min.y, up = box_.max.y - p_.y;
             float least = Mathf.Min(Mathf.Min(left, right), Mathf.Min(down, up));
             distance_ = -least;
-            if (least == left) { nearest_.x = box_.min.x; return Vector2.left; }
-            if (least == right) { nearest_.x = box_.max.x; return Vector2.right; }
-            if (least == down) { nearest_.y = box_.min.y; return Vector2.down; }
-            nearest_.y = box_.max.y;
-            return Vector2.up;
+            if (least == left) { return Vector2.left; }
+            if (least == right) { return Vector2.right; }
+            return least == down ? Vector2.down : Vector2.up;
         }
 
         // --- casts
@@ -210,39 +204,36 @@ namespace UnityEngine
             foreach (var (collider, shape) in _Colliders())
             {
                 if ((mask_ & (1 << collider.gameObject.layer)) == 0 || (collider.isTrigger && !queriesHitTriggers)) { continue; }
-                if (!_Sweep(shape, origin_, radius_, dir, out float t, out _) || t > distance_) { continue; }
+                if (!_Sweep(shape, origin_, radius_, dir, out float t) || t > distance_) { continue; }
                 hits.Add(new RaycastHit2D { collider = collider, distance = t });
             }
             return hits.OrderBy(h_ => h_.distance).ToArray();
         }
 
-        // First t >= 0 at which a circle at o_ + d_ * t touches the shape (a start inside gives 0
-        // and the normal against the direction). A box grown by r_ is two crossed boxes and four
-        // corner circles.
-        private static bool _Sweep(Shape2D s_, Vector2 o_, float r_, Vector2 d_, out float t_, out Vector2 normal_)
+        // First t >= 0 at which a circle at o_ + d_ * t touches the shape (a start inside gives 0).
+        // A box grown by r_ is two crossed boxes and four corner circles.
+        private static bool _Sweep(Shape2D s_, Vector2 o_, float r_, Vector2 d_, out float t_)
         {
-            if (s_.circle) { return _RayCircle(s_.center, s_.radius + r_, o_, d_, out t_, out normal_); }
+            if (s_.circle) { return _RayCircle(s_.center, s_.radius + r_, o_, d_, out t_); }
             t_ = float.PositiveInfinity;
-            normal_ = Vector2.zero;
             Vector2 wide = new Vector2(r_, 0f), tall = new Vector2(0f, r_);
-            _Nearer(_RayBox(s_.min - wide, s_.max + wide, o_, d_, out float t, out Vector2 n), t, n, ref t_, ref normal_);
-            _Nearer(_RayBox(s_.min - tall, s_.max + tall, o_, d_, out t, out n), t, n, ref t_, ref normal_);
+            _Nearer(_RayBox(s_.min - wide, s_.max + wide, o_, d_, out float t), t, ref t_);
+            _Nearer(_RayBox(s_.min - tall, s_.max + tall, o_, d_, out t), t, ref t_);
             foreach (var corner in new[] { s_.min, s_.max, new Vector2(s_.min.x, s_.max.y), new Vector2(s_.max.x, s_.min.y) })
             {
-                _Nearer(_RayCircle(corner, r_, o_, d_, out t, out n), t, n, ref t_, ref normal_);
+                _Nearer(_RayCircle(corner, r_, o_, d_, out t), t, ref t_);
             }
             return !float.IsInfinity(t_);
         }
 
-        private static void _Nearer(bool hit_, float t_, Vector2 normal_, ref float best_t_, ref Vector2 best_normal_)
+        private static void _Nearer(bool hit_, float t_, ref float best_t_)
         {
-            if (hit_ && t_ < best_t_) { best_t_ = t_; best_normal_ = normal_; }
+            if (hit_ && t_ < best_t_) { best_t_ = t_; }
         }
 
-        private static bool _RayBox(Vector2 min_, Vector2 max_, Vector2 o_, Vector2 d_, out float t_, out Vector2 normal_)
+        private static bool _RayBox(Vector2 min_, Vector2 max_, Vector2 o_, Vector2 d_, out float t_)
         {
             t_ = 0f;
-            normal_ = -d_;
             float t_exit = float.PositiveInfinity;
             for (int axis = 0; axis < 2; axis++)
             {
@@ -253,25 +244,23 @@ namespace UnityEngine
                     if (o < lo || o > hi) { return false; }
                     continue;
                 }
-                float t0 = (lo - o) / d, t1 = (hi - o) / d, sign = -1f;
-                if (t0 > t1) { (t0, t1) = (t1, t0); sign = 1f; }
-                if (t0 > t_) { t_ = t0; normal_ = axis == 0 ? new Vector2(sign, 0f) : new Vector2(0f, sign); }
+                float t0 = (lo - o) / d, t1 = (hi - o) / d;
+                if (t0 > t1) { (t0, t1) = (t1, t0); }
+                t_ = Mathf.Max(t_, t0);
                 t_exit = Mathf.Min(t_exit, t1);
             }
             return t_ <= t_exit;
         }
 
-        private static bool _RayCircle(Vector2 c_, float r_, Vector2 o_, Vector2 d_, out float t_, out Vector2 normal_)
+        private static bool _RayCircle(Vector2 c_, float r_, Vector2 o_, Vector2 d_, out float t_)
         {
             Vector2 m = o_ - c_;
             t_ = 0f;
-            normal_ = -d_;
             float c = Vector2.Dot(m, m) - r_ * r_;
             if (c <= 0f) { return true; }
             float b = Vector2.Dot(m, d_), disc = b * b - c;
             if (b >= 0f || disc < 0f) { return false; }
             t_ = -b - Mathf.Sqrt(disc);
-            normal_ = (o_ + d_ * t_ - c_).normalized;
             return true;
         }
     }
