@@ -65,7 +65,8 @@ public class HelperTests : World
         var box = new Bounds(Vector3.zero, new Vector3(2, 2, 0));
         True(LiangBarsky(box, V(-2, -2), V(2, 2), ref a, ref b)); Near(V(-1, -1), a); Near(V(1, 1), b);
         True(LiangBarsky(box, V(-0.5f, 0), V(0.5f, 0.5f), ref a, ref b)); Near(V(0.5f, 0.5f), b);
-        False(LiangBarsky(box, V(-3, 2), V(3, 2), ref a, ref b) || LiangBarsky(box, V(3, 0), V(0, 3), ref a, ref b));
+        True(LiangBarsky(box, V(-2, 0), V(2, 0), ref a, ref b)); Near(V(-1, 0), a); Near(V(1, 0), b);
+        False(LiangBarsky(box, V(-3, 2), V(3, 2), ref a, ref b) || LiangBarsky(box, V(3, 0), V(0, 3), ref a, ref b) || LiangBarsky(box, V(-2, -3), V(2, -3), ref a, ref b));
     }
 
     [Fact]

@@ -209,11 +209,11 @@ namespace Fenvovia
                 if (edge == 2) { pi = -ydelta; qi = -(ymin - p0_.y); }
                 if (edge == 3) { pi = ydelta; qi = ymax - p0_.y; }
 
-                qi = qi / pi;
                 if (pi == 0.0f && qi < 0.0f)
                 { //Line is parallel to clipping window
                     return false;
                 }
+                qi = qi / pi;
                 if (pi < 0.0f)
                 {            //Line is going outside -> inside
                     if (qi > t1) return false;     //Line is outside bounds
