@@ -169,6 +169,7 @@ public static class Program
 
         _enemy_blueprint = _MakeEnemy("Enemy", EnemyType.Shooter, enemy_bullet, death);
         _bomb_blueprint = _MakeEnemy("Bomb", EnemyType.Bomb, blast, death);
+        _bomb_blueprint.enemy.targetDistance = 2.0f;
         return player;
     }
 
