@@ -156,7 +156,6 @@ namespace DG.Tweening
                 return this;
             if (!_started || snapStartValue)
                 _Begin();
-            _started = true;
             _SetEnd(newEndValue);
             if (newDuration > 0f)
                 _duration = newDuration;
