@@ -52,20 +52,24 @@ public class AudioEventListener : MonoBehaviour
     {
         DOTween.Init();     // Init DoTween
 
-        // The pool size is fixed here, so changing maxInstances at runtime does not resize it;
-        // _GetNextSource wraps on _source_count instead.
-        _audio_sources = new AudioSource[maxInstances];
-        for (int i = 0; i < maxInstances; ++i)
+        // The pool is made on the first enable and kept through later ones, and its size is fixed
+        // then, so changing maxInstances at runtime does not resize it; _GetNextSource wraps on
+        // _source_count instead.
+        if (_audio_sources == null)
         {
-            GameObject go = new GameObject();
-            go.transform.parent = transform;
-            go.name = "SFX_" + name + i;
-            AudioSource source_component = go.AddComponent<AudioSource>();
-            source_component.outputAudioMixerGroup = audioMixerGroup;
-            source_component.playOnAwake = false;
-            source_component.loop = loop;
+            _audio_sources = new AudioSource[maxInstances];
+            for (int i = 0; i < maxInstances; ++i)
+            {
+                GameObject go = new GameObject();
+                go.transform.parent = transform;
+                go.name = "SFX_" + name + i;
+                AudioSource source_component = go.AddComponent<AudioSource>();
+                source_component.outputAudioMixerGroup = audioMixerGroup;
+                source_component.playOnAwake = false;
+                source_component.loop = loop;
 
-            _audio_sources[i] = source_component;
+                _audio_sources[i] = source_component;
+            }
         }
 
         // Clip count is cached on enable, so clips added later are ignored until the component is
@@ -109,6 +113,11 @@ public class AudioEventListener : MonoBehaviour
             switch (event_.toggle)
             {
                 case AudioEventToggle.On:
+                    // A target that already loops keeps its source; a second On before its Off
+                    // changes nothing.
+                    if (loopAudioSources.ContainsKey(event_id))
+                        break;
+
                     // If loopQueue, add below currently playing loop
                     if (_ShouldAddToLoopQueue(event_id))
                     {
@@ -178,10 +187,16 @@ public class AudioEventListener : MonoBehaviour
     AudioSource _GetNextSource()
     {
         // NOTE:	This method makes sure to always return a Source, even if you changed the maxInstance variable in play-time
-        _source_index++;
-        // Round-robin: the oldest source is reused, cutting off whatever it was still playing.
-        if (_source_index >= _source_count)
-            _source_index = 0;
+        // Round-robin: the oldest source is reused, cutting off whatever it was still playing, but
+        // a source that holds another target's loop is passed over while any other is left.
+        for (int tries = 0; tries < _source_count; ++tries)
+        {
+            _source_index++;
+            if (_source_index >= _source_count)
+                _source_index = 0;
+            if (!loopAudioSources.ContainsValue(_audio_sources[_source_index]))
+                break;
+        }
 
         return _audio_sources[_source_index];
     } //_GetNextSource
@@ -220,8 +235,7 @@ public class AudioEventListener : MonoBehaviour
         {
             int event_id = event_.target.GetInstanceID();
             D.LogInfo(outputInfo, "Begin loop: " + event_id);
-            // Dictionary.Add throws if this target already has a loop, so a second On for the same
-            // target without an Off in between fails here.
+            // A target that already loops returned in _OnAudioEvent, so Add meets no entry for it.
             loopAudioSources.Add(event_id, source);
         }
 

@@ -86,9 +86,10 @@ public class AudioManagerData : ScriptableObject
 	public void RemoveAll()
 	{
 		_data.Clear();
-		// Also drops the unset placeholder; ids restart at 0, so stored ids may now point at a
+		// Ids restart at 0 with the unset placeholder put back, so stored ids may now point at a
 		// different sound.
 		_next_id = 0;
+		Add("__Unset__");
 	}
 
 	public bool Contains(string name_)       { return _data.Find(value => (value.name == name_)) != null; }

@@ -96,9 +96,10 @@ public class AudioTheme : MonoBehaviour
                 // Swapping sources lets the old clip fade out while the new one fades in.
                 _source_index = 1 - _source_index;
                 AudioSource to = _audio_sources[_source_index];
+                int from_intensity = intensity;
                 _ChangeIntensity(from, to, intensity_);
 
-                D.LogInfo(outputInfo, from.clip.name + " -> " + to.clip.name + " [" + intensity +
+                D.LogInfo(outputInfo, from.clip.name + " -> " + to.clip.name + " [" + from_intensity +
                     " -> " + intensity_ + "]");
             }
         }

@@ -108,10 +108,10 @@ public static class Draw
 	{
 		Vector2 half_size = size_ * .5f;
 
-		LineDashed(mat.MultiplyPoint3x4(center_ + new Vector2( half_size.x, half_size.y)), mat.MultiplyPoint3x4(center_ + new Vector2( half_size.x, -half_size.y)), segment_size_, spacing_, color_);
-		LineDashed(mat.MultiplyPoint3x4(center_ + new Vector2( half_size.x, -half_size.y)), mat.MultiplyPoint3x4(center_ + new Vector2(-half_size.x, -half_size.y)), segment_size_, spacing_, color_);
-		LineDashed(mat.MultiplyPoint3x4(center_ + new Vector2(-half_size.x, -half_size.y)), mat.MultiplyPoint3x4(center_ + new Vector2(-half_size.x,  half_size.y)), segment_size_, spacing_, color_);
-		LineDashed(mat.MultiplyPoint3x4(center_ + new Vector2(-half_size.x,  half_size.y)), mat.MultiplyPoint3x4(center_ + new Vector2( half_size.x,  half_size.y)), segment_size_, spacing_, color_);
+		LineDashed(center_ + new Vector2( half_size.x, half_size.y), center_ + new Vector2( half_size.x, -half_size.y), segment_size_, spacing_, color_);
+		LineDashed(center_ + new Vector2( half_size.x, -half_size.y), center_ + new Vector2(-half_size.x, -half_size.y), segment_size_, spacing_, color_);
+		LineDashed(center_ + new Vector2(-half_size.x, -half_size.y), center_ + new Vector2(-half_size.x,  half_size.y), segment_size_, spacing_, color_);
+		LineDashed(center_ + new Vector2(-half_size.x,  half_size.y), center_ + new Vector2( half_size.x,  half_size.y), segment_size_, spacing_, color_);
 	}
 
 	/// <summary>
@@ -231,7 +231,7 @@ public static class Draw
 		material.SetColor("_Color", color_);
 		material.SetPass(0);
 		
-		Vector3 position = transform_.position + (Vector3)collider_.offset;
+		Vector3 position = transform_.TransformPoint(collider_.offset);
 		if(collider_.GetType() == typeof(PolygonCollider2D))
 		{
 			PolygonCollider2D pc = (collider_ as PolygonCollider2D);

@@ -321,6 +321,9 @@ public class Enemy : MonoBehaviour {
 
 		ParticleSystemUtils.Spawn(deathSystem, parent, position_, Quaternion.identity, VFXDestroyType.Destroy);
 		GameObject.Destroy(gameObject);
+		// Destroy waits for the frame's end; disabled now, the physics steps left in this frame
+		// do not kill it again.
+		enabled = false;
 	}
 
 	private void _CalculateMovement() {

@@ -67,7 +67,8 @@ public class GameManager : Singleton<GameManager>
 
         if (_player)
         {
-            if (_hex_count <= 0)
+            // Once the last level is won, _level stays past it and this runs no more.
+            if (_hex_count <= 0 && _level < levelScenes.Length)
             {
                 capturePoint.Begin();
                 // _level is advanced before the player dies, so the reload started in

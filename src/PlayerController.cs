@@ -64,8 +64,9 @@ public class PlayerController : MonoBehaviour {
 		_fire_axis = _input.GetAxisVector((int) ActionID.Fire_X, (int) ActionID.Fire_Y);
 
 		if (_health.isDead) {
-			// Death is checked before firing in the same frame.
+			// Death is checked before firing, and a dead player fires no more.
 			Die(_body.position);
+			return;
 		}
 
 		_Fire();

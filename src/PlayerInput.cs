@@ -82,6 +82,7 @@ public class PlayerInput : MonoBehaviour, IInput {
 
 		if (_player == null) {
 			D.LogError("No player found for rewired id: " + _rewired_id);
+			return;
 		}
 
 		// Only the first joystick is used for vibration and for the pad type.

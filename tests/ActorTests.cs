@@ -177,7 +177,8 @@ public class ActorTests : World
     {
         Health player = Target(0, 0, B.PLAYER);
         Enemy bomb = Enemy(3, 0, B.Enemy(EnemyType.Bomb, B.Bullet(B.ENEMY_BULLET, 0, 3, 1, 1 << B.PLAYER)));
-        Run(3);
+        Run(1, 0.1f); // several physics steps in the frame it dies
+        Run(2);
         Assert.False(bomb);
         Assert.Equal(0, Hp(player));
         Assert.Equal(2, Effects.childCount);

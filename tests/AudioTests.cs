@@ -107,6 +107,10 @@ public class AudioTests : World
         Send(l, t[3], Off); Run(15); Equal(0.25f, a.volume, 2);
         Run(16); True(!a.isPlaying && b.isPlaying);
         Send(l, t[1], Off); Run(31); False(b.isPlaying);
+        // a second On keeps the target's one loop; a freed source is taken before one still looping
+        Send(l, t[0], On); Send(l, t[0], On); Send(l, t[1], On); Send(l, t[1], Off); Run(31);
+        Send(l, t[2], On); Run(3); True(a.isPlaying && b.isPlaying);
+        Send(l, t[0], Off); Send(l, t[2], Off); Run(31); False(a.isPlaying || b.isPlaying);
     }
 
     [Fact]

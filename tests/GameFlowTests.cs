@@ -34,6 +34,9 @@ public class GameFlowTests : World
         Run(30);
         Assert.True(begun == 2 && game.player && Loaded("Level2"));
         Assert.Equal(Color.black, game.winText.color);
+        game.player.GetComponent<Health>().Damage(1.0f);
+        Run(80);
+        Assert.True(begun == 2 && game.player);
     }
 
     [Fact]

@@ -62,6 +62,7 @@ public class HelperTests : World
         True(SegmentIntersection2D(V(0, 0), V(2, 2), V(0, 2), V(2, 0), ref p)); Near(V(1, 1), p);
         True(SegmentIntersection2D(V(1, -1), V(1, 1), V(0, 0), V(2, 0), ref p)); Near(V(1, 0), p);
         False(SegmentIntersection2D(V(0, 0), V(1, 1), V(0, 4), V(4, 0), ref p) || SegmentIntersection2D(V(0, 0), V(2, 0), V(0, 1), V(2, 1), ref p));
+        True(SegmentContainsPoint(V(0, 0), V(7, 7), V(1, 1)) && !SegmentContainsPoint(V(0, 0), V(7, 7), V(1, 1.1f)));
         var box = new Bounds(Vector3.zero, new Vector3(2, 2, 0));
         True(LiangBarsky(box, V(-2, -2), V(2, 2), ref a, ref b)); Near(V(-1, -1), a); Near(V(1, 1), b);
         True(LiangBarsky(box, V(-0.5f, 0), V(0.5f, 0.5f), ref a, ref b)); Near(V(0.5f, 0.5f), b);

@@ -162,9 +162,10 @@ namespace Fenvovia
 
         public static bool SegmentContainsPoint(Vector2 ps1_, Vector2 ps2_, Vector2 point, int precission_ = 5)
         {
-            // Rounding to precission_ decimals is the only tolerance, because the final comparison
-            // is exact. Each coordinate times 10^precission_ must fit in an int, which means
-            // magnitudes below about 21474 at the default of 5.
+            // Coordinates are rounded to precission_ decimals, and the distances are compared with
+            // Approximately, since square roots of a point on the segment rarely add up exactly.
+            // Each coordinate times 10^precission_ must fit in an int, which means magnitudes below
+            // about 21474 at the default of 5.
             float prec = Mathf.Pow(10.0f, precission_);
             float x1 = Mathf.RoundToInt(ps1_.x * prec) / prec;
             float x2 = Mathf.RoundToInt(ps2_.x * prec) / prec;
@@ -176,7 +177,7 @@ namespace Fenvovia
             float d1 = Mathf.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1));
             float d2 = Mathf.Sqrt((px - x1) * (px - x1) + (py - y1) * (py - y1));
             float d3 = Mathf.Sqrt((x2 - px) * (x2 - px) + (y2 - py) * (y2 - py));
-            return d1 == d2 + d3;
+            return Mathf.Approximately(d1, d2 + d3);
         }
 
         /// <summary>
