@@ -188,8 +188,9 @@ public class AudioEventListener : MonoBehaviour
     {
         // NOTE:	This method makes sure to always return a Source, even if you changed the maxInstance variable in play-time
         // Round-robin: the oldest source is reused, cutting off whatever it was still playing, but
-        // a source that holds another target's loop is passed over while any other is left.
-        for (int tries = 0; tries < _source_count; ++tries)
+        // a source that holds another target's loop is passed over while any other is left; one
+        // more step than there are sources lands on the oldest again when every source loops.
+        for (int tries = 0; tries <= _source_count; ++tries)
         {
             _source_index++;
             if (_source_index >= _source_count)
