@@ -236,7 +236,7 @@ public class AudioEventListener : MonoBehaviour
         {
             int event_id = event_.target.GetInstanceID();
             D.LogInfo(outputInfo, "Begin loop: " + event_id);
-            // A target that already loops returned in _OnAudioEvent, so Add meets no entry for it.
+            // An On for a target that already loops ends in _OnAudioEvent, so Add meets no entry for it.
             loopAudioSources.Add(event_id, source);
         }
 
