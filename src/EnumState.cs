@@ -134,17 +134,11 @@ public class EnumState<T>
     /// </summary>
     private int _Count(int state_)
     {
-        // in C\C++ this would be: "i = i - ((i >> 1) & 0x55555555);"
-        // but we are in C#...
         int i = state_;
-        i = state_ - ((i >> 1) & 1431655765);
+        i = state_ - ((i >> 1) & 0x55555555);
 
-        // in C\C++ this would be: "i = (i & 0x33333333) + ((i >> 2) & 0x33333333);"
-        // but we are in C#...
-        i = (i & 858993459) + ((i >> 2) & 858993459);
+        i = (i & 0x33333333) + ((i >> 2) & 0x33333333);
 
-        // in C\C++ this would be: "return ((i + (i >> 4) & 0xF0F0F0F) * 0x1010101) >> 24;"
-        // but we are in C#...
-        return (((i + (i >> 4)) & 252645135) * 16843009) >> 24;
+        return (((i + (i >> 4)) & 0x0F0F0F0F) * 0x01010101) >> 24;
     }
 }
