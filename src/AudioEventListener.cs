@@ -149,7 +149,7 @@ public class AudioEventListener : MonoBehaviour
         {
             // Wraps around the clip list, e.g. with 3 clips and the last played at 2, Repeat(3, 3)
             // gives 0; the first call starts at 0 from -1.
-            int next_clip = (int)Mathf.Repeat(_last_played_clip + 1, (float)_clip_count);
+            int next_clip = (int)Mathf.Repeat(_last_played_clip + 1, _clip_count);
             _PlayClip(next_clip, event_);
         }
         // Remove used clip from index pool and return it back once another one plays (without regenerating the entire pool)

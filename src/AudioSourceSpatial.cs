@@ -85,8 +85,7 @@ public class AudioSourceSpatial : MonoBehaviour
         // Without a player the last heading is kept.
         if (!GameManager.Instance.player)
             return _old_heading;
-        var heading = (GameManager.Instance.player.body.position - (Vector2)transform.position);
-        return heading;
+        return GameManager.Instance.player.body.position - (Vector2)transform.position;
     }
 
     float _GetNormalizedValue(Vector2 heading_)

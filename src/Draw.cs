@@ -120,7 +120,7 @@ public static class Draw
 	/// </summary>
 	public static void Circle(Vector2 center_, float radius_, Color color_, float segments_ = 16)
 	{
-		float   step  = (2.0f * (float)Math.PI) / (float)segments_;
+		float   step  = (2.0f * (float)Math.PI) / segments_;
 		float   cur   = 0f;
 	
 		Vector2 temp0 = Vector2.zero;
@@ -142,7 +142,7 @@ public static class Draw
 
 	public static void Ellipse(Vector2 center_, Vector2 radius_, Color color_, float segments_ = 16)
 	{
-		float   step  = (2.0f * (float)Math.PI) / (float)segments_;
+		float   step  = (2.0f * (float)Math.PI) / segments_;
 		float   cur   = 0f;
 	
 		Vector2 temp0 = Vector2.zero;

@@ -78,6 +78,6 @@ namespace Fenvovia
         /// <summary>
         /// 2π/16, which is 22.5° per step.
         /// </summary>
-        private const float STEPS_ANGLE = 2.0f * Mathf.PI / (float) STEPS_CIRCLE;
+        private const float STEPS_ANGLE = 2.0f * Mathf.PI / STEPS_CIRCLE;
     }
 }
