@@ -70,8 +70,8 @@ public class CameraController : Singleton<CameraController>
 
 		Vector3 pos = _transform.position;
 		// With no player the rig drifts back to the origin at depth -distance.
-		Vector3 fo  = player ? player.body.position.WithZ(-distance) : new Vector3(0, 0, -distance); 
-		_transform.position = Vector3.SmoothDamp(pos, fo + _aim_offset * aimOffsetDistance, ref _move_velocity, smoothTime, maxSpeed, Chronos.deltaTime);
+		Vector3 follow_position = player ? player.body.position.WithZ(-distance) : new Vector3(0, 0, -distance); 
+		_transform.position = Vector3.SmoothDamp(pos, follow_position + _aim_offset * aimOffsetDistance, ref _move_velocity, smoothTime, maxSpeed, Chronos.deltaTime);
 
 
 		 // Easing the camera's local position back to zero keeps shake drift from building up on

@@ -149,16 +149,16 @@ public class GameManager : Singleton<GameManager>
             _current_level = SceneManager.GetSceneByPath(level_path);
             if (_current_level.isLoaded)
             {
-                var arr = _current_level.GetRootGameObjects();
-                if (arr.Length > 0)
+                var roots = _current_level.GetRootGameObjects();
+                if (roots.Length > 0)
                 {
                     // Only hexagons under the first root object count. If the level has no roots,
                     // _hex_count keeps its previous value.
-                    Hexagon[] hexes = arr[0].GetComponentsInChildren<Hexagon>();
+                    Hexagon[] hexes = roots[0].GetComponentsInChildren<Hexagon>();
                     _hex_count = hexes.Length;
-                    foreach (var it in hexes)
+                    foreach (var hex in hexes)
                     {
-                        it.OnCompleted += _OnHexCompleted;
+                        hex.OnCompleted += _OnHexCompleted;
                     }
                 }
             }

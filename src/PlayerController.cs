@@ -130,14 +130,14 @@ public class PlayerController : MonoBehaviour {
 		_cooldown = player.fireRate - Mathf.Abs(_cooldown);
 
 		// aimOffset spawns the bullet clear of the player's body, along the aim direction.
-		var fire_axis = (_fire_axis.normalized * player.aimOffset);
+		var aim_offset = (_fire_axis.normalized * player.aimOffset);
 		var bullet = Instantiate(bulletBlueprint);
 	
 		bullet.transform.parent = _container;
 
 		Physics2D.IgnoreCollision(_collider, bullet.bodyCollider);
 
-		bullet.Fire(_body.position + fire_axis, _fire_axis.normalized);
+		bullet.Fire(_body.position + aim_offset, _fire_axis.normalized);
 	}
 
 	private void _CalculateMovement() {

@@ -117,8 +117,8 @@ namespace Fenvovia
         /// </summary>
         public static bool SegmentIntersection2D(Vector2 ps1_, Vector2 pe1_, Vector2 ps2_, Vector2 pe2_, ref Vector2 intersection_)
         {
-            bool l = LineIntersection2D(ps1_, pe1_, ps2_, pe2_, ref intersection_);
-            if (l)
+            bool intersects = LineIntersection2D(ps1_, pe1_, ps2_, pe2_, ref intersection_);
+            if (intersects)
             {
                 bool xeq1 = Mathf.Approximately(intersection_.x, ps1_.x);
                 bool yeq1 = Mathf.Approximately(intersection_.y, ps1_.y);
