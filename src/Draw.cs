@@ -18,7 +18,7 @@ public static class Draw
 	}
 
 	/// <summary>
-	/// Points are expected in final space; mat is not applied here again, only inside Line.
+	/// Points are given before mat; Line applies it to each dash, so it is not applied here as well.
 	/// </summary>
 	public static void LineDashed(Vector2 point0_, Vector2 point1_, float segment_size_, float blank_size_, Color color_)
 	{
